@@ -14,6 +14,7 @@ public class ApplicationKit : MonoBehaviour {
 
 	public void LoadScene(string scene)
 	{
+		PlayerPrefs.SetString ("LoadingLevel", scene);
 		SceneManager.LoadScene (scene);
 	}
 }

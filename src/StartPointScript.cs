@@ -93,6 +93,7 @@ public class StartPointScript : MonoBehaviour {
 		life -= 1;
 		UpdateLifes ();
 		if (life <= 0) {
+			reason = LoseReason.Reason.Crash;
 			Lose ();
 
 		}
@@ -129,6 +130,7 @@ public class StartPointScript : MonoBehaviour {
 			Invoke ("TimeOut", getRemainingTime ());	
 		} else {
 			Debug.Log ("Suren bitti yavrum  ");
+			reason = LoseReason.Reason.TimeOut;
 			Lose ();
 		}
 	}

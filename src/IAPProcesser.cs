@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class IAPProcesser : MonoBehaviour {
+	public abstract void Process(string item);
+	public abstract void Check();
+}
