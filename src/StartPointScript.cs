@@ -143,6 +143,7 @@ public class StartPointScript : MonoBehaviour {
 				while (tempIndex==busStopIndex) {
 				busStopIndex= Random.Range (0, busStops.Length);
 				}
+				busStops [tempIndex].SetActive (false);
 				time=getRemainingTime()+timeGain;
 				endingTime = Time.time + time;
 				gain+=firstGain;

@@ -200,11 +200,13 @@ public class LevelTests : Fresh {
 		int gold = Database.Instance.Gold;
 		Level.Run (1.1f);
 		Level.Park (sp, sp.busStops [0]);
+		Assert.False (sp.busStops [0].activeSelf);
 		Assert.True (sp.busStops [1].activeSelf);
 		Assert.Equal (gold + 100, Database.Instance.Gold);
 		Assert.InRange (sp.getRemainingTime (), 78, 79);
 		Level.Park (sp, sp.busStops [1]);
 		Assert.True (sp.busStops [0].activeSelf);
+		Assert.False (sp.busStops [1].activeSelf);
 		Assert.Equal (gold + 200, Database.Instance.Gold);
 		Assert.False (sp.winScreen.activeSelf);
 	}
