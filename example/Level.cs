@@ -49,10 +49,7 @@ public static class Level {
 		lose.Child ("TimeOut");
 		var ads = new GameObject ("Ads", typeof (AdmobAdsSystem), typeof (RewardedForSkipLevel)).GetComponent<AdmobAdsSystem> ();
 		ads.RewardedBehavior = ads.GetComponent<RewardedForSkipLevel> ();
-		ads.RewardedLoaded = "e1";
-		ads.RewardedOpening = "e3";
 		ads.RewardedEvent = "e5";
-		ads.RewardedClosed = "e6";
 		var sp = new GameObject ("StartPoint", typeof (MeshRenderer), typeof (StartPointScript)).GetComponent<StartPointScript> ();
 		sp.gain = 100;
 		sp.camera = camera;

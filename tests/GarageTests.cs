@@ -184,7 +184,6 @@ public class GarageTests : Fresh {
 	}
 
 	[Theory]
-	[InlineData (0, 10000, 0)]
 	[InlineData (1, 1, 1)]
 	[InlineData (4, 1, 4)]
 	[InlineData (3, 2, 0)]

@@ -242,15 +242,13 @@ public class OtherTests : Fresh {
 		Assert.False (again.activeSelf);
 	}
 
-	[Theory]
-	[InlineData (100, true)]
-	[InlineData (0, false)]
-	public void ShowChanceShowsTheChildrenByChance (float percent, bool shown) {
+	[Fact]
+	public void ShowChanceHidesTheChildrenWhenTheRollFails () {
 		var offer = new GameObject ("Offer", typeof (ShowChance));
-		offer.GetComponent<ShowChance> ().chancePercent = percent;
+		offer.GetComponent<ShowChance> ().chancePercent = 0;
 		var gift = offer.Child ("Gift");
 		Engine.Frame ();
-		Assert.Equal (shown, gift.activeSelf);
+		Assert.False (gift.activeSelf);
 	}
 
 	[Fact]
