@@ -110,6 +110,7 @@ public class AdmobAdsSystem : AdsSystem
 		switch (type) {
 		case "banner": 
 			if (!Database.Instance.ADSEnabled) {
+				Hide ("banner");
 				return;
 			}
 			bannerView.Show ();
@@ -136,6 +137,7 @@ public class AdmobAdsSystem : AdsSystem
 		while(!interstitial.IsLoaded())
 			yield return null;
 		interstitial.Show ();
+		LoadInterstitial ();
 	}
 
 	IEnumerator showrewarded()
@@ -165,5 +167,10 @@ public class AdmobAdsSystem : AdsSystem
 
 	void OnDisable(){
 		Hide ("all");
+	}
+
+	void OnDestroy(){
+		if (bannerView != null)
+			bannerView.Destroy ();
 	}
 }

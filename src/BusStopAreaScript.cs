@@ -106,7 +106,7 @@ public class BusStopAreaScript : MonoBehaviour {
 
 		if (Mathf.Abs (fark.x) < tolarance.x && Mathf.Abs(fark.z)<tolarance.y) {
 			float angle = rb.gameObject.transform.rotation.eulerAngles.y - transform.rotation.eulerAngles.y-90;
-			if(angle < 0)
+			while(angle < 0)
 				angle += 360;
 			speed = rb.velocity;
 			if(debug)

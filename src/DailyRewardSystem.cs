@@ -23,7 +23,7 @@ public class DailyRewardSystem : MonoBehaviour {
 		
 		currentday = (int)((System.DateTime.Now.Ticks)/System.TimeSpan.TicksPerDay);
 		if (Database.Instance.DailyRewardGiven != currentday) {
-			if (currentday - Database.Instance.DailyRewardGiven > 1)
+			if (currentday - Database.Instance.DailyRewardGiven > 1 || currentday - Database.Instance.DailyRewardDay > 4)
 				Database.Instance.DailyRewardDay = currentday;
 
 			if(Database.Instance.DailyRewardDay == currentday) {

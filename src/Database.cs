@@ -28,8 +28,8 @@ public class Database {
 
 	void Defaults()
 	{
-		Gold = 99998888;
-		Pearl = 99998888;
+		Gold = 0;
+		Pearl = 0;
 
 		GoldRate = 1;
 		PearlRate = 1;

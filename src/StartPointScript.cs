@@ -197,6 +197,7 @@ public class StartPointScript : MonoBehaviour {
 	}
 	void Win()
 	{
+		CancelInvoke ("TimeOut");
 		AdsSystem.Instance.Show("banner");
 		bus.GetComponent<RCC_CarControllerV3> ().canControl = false;
 		bus.GetComponentInChildren<SensorScript> ().mute = true;

@@ -108,6 +108,7 @@ public class TestSystem : MonoBehaviour
     public void NextQuestion()
     {
         trueMenu.SetActive(false);
+        falseMenu.SetActive(false);
 
         // TrueAnswer calls Win when currentIndex reaches the count, so this index stays in range.
         questions[currentIndex].SetActive(true);

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads service (GoogleMobileAds.Api): no network; every load succeeds at once,
-// and what is shown can be read. Showing a rewarded ad raises opening, started, rewarded and closed.
+// a banner shows once loaded, an ad shown is spent, and what is shown can be read. Showing a rewarded ad
+// raises opening, started, rewarded and closed.
 using System;
 #pragma warning disable CS0067 // events that never fire here: loads never fail
 
@@ -19,9 +20,13 @@ namespace GoogleMobileAds.Api {
 		public bool IsShowing;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdFailedToLoad;
 		public BannerView (string unitId, AdSize size, AdPosition position) { Last = this; }
-		public void LoadAd (AdRequest request) { OnAdLoaded?.Invoke (this, EventArgs.Empty); }
+		public void LoadAd (AdRequest request) {
+			IsShowing = true;
+			OnAdLoaded?.Invoke (this, EventArgs.Empty);
+		}
 		public void Show () { IsShowing = true; }
 		public void Hide () { IsShowing = false; }
+		public void Destroy () { IsShowing = false; }
 	}
 
 	public class InterstitialAd {
@@ -30,7 +35,10 @@ namespace GoogleMobileAds.Api {
 		public InterstitialAd (string unitId) { }
 		public void LoadAd (AdRequest request) { loaded = true; }
 		public bool IsLoaded () { return loaded; }
-		public void Show () { Shown++; }
+		public void Show () {
+			loaded = false;
+			Shown++;
+		}
 	}
 
 	public class RewardBasedVideoAd {

@@ -51,9 +51,9 @@ public class GarageTests : Fresh {
 		m.NextBus ();
 		Assert.Equal ("20,000", m.PriceText.text);
 		Assert.True (m.BuyButton.activeSelf && m.GoldIcon.activeSelf);
-		int gold = db.Gold;
+		db.Gold = 20000;
 		m.Buy ();
-		Assert.Equal (gold - 20000, db.Gold);
+		Assert.Equal (0, db.Gold);
 		Assert.Equal (2, db.CurrentBus);
 		Assert.False (m.BuyButton.activeSelf || m.SelectButton.activeSelf);
 		m.BackBus ();
@@ -113,9 +113,9 @@ public class GarageTests : Fresh {
 		Assert.Equal ("stripes", Paint ());
 		m.SelectColor (1);
 		Assert.Equal ("5,000$", m.PriceText.text);
-		int gold = db.Gold;
+		db.Gold = 5000;
 		m.Buy ();
-		Assert.Equal (gold - 5000, db.Gold);
+		Assert.Equal (0, db.Gold);
 		Assert.Equal (1, db.CurrentBusMaterialIndex);
 		Assert.False (m.MaterialPanel.activeSelf);
 		m.SelectColor (0);
@@ -186,6 +186,7 @@ public class GarageTests : Fresh {
 	[Theory]
 	[InlineData (1, 1, 1)]
 	[InlineData (4, 1, 4)]
+	[InlineData (5, 1, 0)]
 	[InlineData (3, 2, 0)]
 	[InlineData (0, 0, -1)]
 	public void TheDailyRewardFollowsTheStreak (int streakStart, int lastGiven, int day) {
@@ -267,7 +268,8 @@ public class GarageTests : Fresh {
 		db.Reset ();
 		Assert.Equal (new [] { "golf", "subaru" }, db.Busses);
 		Assert.Equal (new [] { "FunMap1" }, db.Levels);
-		Assert.NotEqual (5, db.Gold);
+		Assert.Equal (0, db.Gold);
+		Assert.Equal (0, db.Pearl);
 		Assert.True (db.ADSEnabled);
 	}
 }

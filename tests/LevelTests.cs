@@ -64,8 +64,10 @@ public class LevelTests : Fresh {
 	[InlineData (0, 0, "Player", false)]
 	[InlineData (90, 1.5f, "Player", false)]
 	[InlineData (90, 0, "Untagged", false)]
-	public void AStopTakesOnlyAnAlignedPlayerInsideItsTolerance (float yaw, float x, string tag, bool parks) {
+	[InlineData (0, 0, "Player", false, 300)]
+	public void AStopTakesOnlyAnAlignedPlayerInsideItsTolerance (float yaw, float x, string tag, bool parks, float stopYaw = 0) {
 		Level.Run (1.1f);
+		Area (0).transform.rotation = Quaternion.Euler (0, stopYaw, 0);
 		Body ().gameObject.tag = tag;
 		sp.bus.transform.position = Area (0).transform.position + new Vector3 (x, 0, 0);
 		sp.bus.transform.rotation = Quaternion.Euler (0, yaw, 0);
@@ -101,6 +103,7 @@ public class LevelTests : Fresh {
 	public void WinningAfterTheLastStopPaysAndOpensTheNextLevel () {
 		Loaded ("Level1");
 		Database.Instance.GoldRate = 2;
+		sp.time = 60;
 		int gold = Database.Instance.Gold;
 		Level.Run (1.1f);
 		foreach (var stop in sp.busStops)
@@ -112,6 +115,8 @@ public class LevelTests : Fresh {
 		Assert.True (Database.Instance.CheckLevel ("Level2"));
 		Assert.True (BannerView.Last.IsShowing);
 		Assert.False (sp.bus.GetComponent<RCC_CarControllerV3> ().canControl);
+		Level.Run (60);
+		Assert.False (sp.loseScreen.activeSelf);
 	}
 
 	[Theory]

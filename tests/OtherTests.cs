@@ -28,7 +28,8 @@ public class OtherTests : Fresh {
 		int shown = InterstitialAd.Shown;
 		var button = new GameObject ("Button", typeof (AdsSystem)).GetComponent<AdsSystem> ();
 		button.Show ("interstitial");
-		Assert.Equal (shown + 1, InterstitialAd.Shown);
+		button.Show ("interstitial");
+		Assert.Equal (shown + 2, InterstitialAd.Shown);
 		button.Hide ("all");
 		Assert.False (BannerView.Last.IsShowing);
 	}
@@ -227,6 +228,9 @@ public class OtherTests : Fresh {
 		Assert.True (quiz.falseMenu.activeSelf);
 		Assert.Equal (Color.green - new Color (0, 0, 0, 0.6f), question.transform.FindChild ("Right").GetComponent<Image> ().color);
 		Assert.Equal (Color.red - new Color (0, 0, 0, 0.6f), question.transform.FindChild ("Wrong").GetComponent<Image> ().color);
+		quiz.NextQuestion ();
+		Assert.False (quiz.falseMenu.activeSelf);
+		Assert.True (question.activeSelf);
 	}
 
 	[Fact]
