@@ -27,7 +27,7 @@ public class AdmobAdsSystem : AdsSystem
 		Instance = this;
 		LoadBanner ();
 		LoadInterstitial ();
-		InitiliazeRewarded ();
+		InitializeRewarded ();
 		LoadRewarded ();
 
 		if (ShowBannerOnStart) 
@@ -67,7 +67,7 @@ public class AdmobAdsSystem : AdsSystem
 		rewarded.LoadAd(GetRequest(), RewardedUnitId);
 	}
 
-	void InitiliazeRewarded()
+	void InitializeRewarded()
 	{
 		rewarded = RewardBasedVideoAd.Instance;
 		rewarded.OnAdLoaded += (sender,args) =>

@@ -15,7 +15,7 @@ public class BusStopAreaScript : MonoBehaviour {
 	internal bool closed = false;
 
 	bool disabled = true;
-	bool marketEnabled = false;
+	bool markerEnabled = false;
 	public float markerEffectHeight;
 	public float markerEffectSpeed;
 	Vector3 markerCurrent;
@@ -48,7 +48,7 @@ public class BusStopAreaScript : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (marketEnabled) {
+		if (markerEnabled) {
 			markerCurrent += Vector3.up * Time.deltaTime * markerEffectDirection * markerEffectSpeed;
 			markerTransform.position += Vector3.up * Time.deltaTime * markerEffectDirection * markerEffectSpeed;
 			if (markerCurrent.magnitude > markerEffectHeight) {
@@ -66,13 +66,13 @@ public class BusStopAreaScript : MonoBehaviour {
 	void enableMarker()
 	{
 		markerCurrent = new Vector3 (0f, 0f, 0f);
-		marketEnabled = true;
+		markerEnabled = true;
 		markerTransform.gameObject.SetActive (true);
 	}
 	void disableMarker()
 	{
-		if (marketEnabled) {
-			marketEnabled = false;
+		if (markerEnabled) {
+			markerEnabled = false;
 			markerTransform.position -= markerCurrent;
 			markerTransform.gameObject.SetActive (false);
 		} 

@@ -68,23 +68,23 @@ public class  Marketing: MonoBehaviour {
 		InvokeRepeating ("UpdateGoldText", 0, 10);    
 	}
 	int matIndex=0;
-	bool bll=false;
+	bool matIsTexture=false;
 	void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.Q))
 		{
 			matIndex ++;
-			LoadBus (selectedBusIndex, matIndex,bll);
+			LoadBus (selectedBusIndex, matIndex,matIsTexture);
 		}
 		if(Input.GetKeyDown(KeyCode.W))
 		{
 			matIndex --;
-			LoadBus (selectedBusIndex, matIndex,bll);
+			LoadBus (selectedBusIndex, matIndex,matIsTexture);
 		}
 		if(Input.GetKeyDown(KeyCode.E))
 		{
-			bll = !bll;
-			LoadBus (selectedBusIndex, matIndex,bll);
+			matIsTexture = !matIsTexture;
+			LoadBus (selectedBusIndex, matIndex,matIsTexture);
 		}
 	}
 	void LateUpdate () {
@@ -103,7 +103,7 @@ public class  Marketing: MonoBehaviour {
 		selectedBusIndex = Database.Instance.CurrentBus; 
 		selectedMaterialIndex= Database.Instance.CurrentBusMaterialIndex;
 		selectedIsTexture= Database.Instance.CurrentBusMaterialIsTexture;
-		ShowMaterial2 (selectedBusIndex, selectedMaterialIndex, selectedIsTexture);
+		ShowBusWithMaterial (selectedBusIndex, selectedMaterialIndex, selectedIsTexture);
 	}
 	public void LoadBus(int index,int matIndex, bool isTexture)
 	{
@@ -164,7 +164,7 @@ public class  Marketing: MonoBehaviour {
 		}
 
 	}
-	public void ShowMaterial2(int index, int matIndex,bool isTexture)
+	public void ShowBusWithMaterial(int index, int matIndex,bool isTexture)
 	{
 
 		selectedBusIndex = index;
@@ -314,7 +314,7 @@ public class  Marketing: MonoBehaviour {
 			db.CurrentBus = selectedBusIndex;
 			db.CurrentBusMaterialIndex = selectedMaterialIndex;
 			db.CurrentBusMaterialIsTexture = selectedIsTexture;
-			ShowMaterial2 (selectedBusIndex, selectedMaterialIndex, selectedIsTexture);
+			ShowBusWithMaterial (selectedBusIndex, selectedMaterialIndex, selectedIsTexture);
 			HideMaterialPanel ();
 			SelectButton.SetActive (false);
 		}

@@ -37,12 +37,12 @@ public class SensorScript : MonoBehaviour {
 		point = col.ClosestPointOnBounds(myCol.transform.position);
 		  collidePoint = carCollider.ClosestPointOnBounds(point);
 		distance=Vector3.Distance(point,collidePoint);
-float ttt=distance/maxdistance;
-		if(ttt==0) ttt=2;
+float distanceRate=distance/maxdistance;
+		if(distanceRate==0) distanceRate=2;
 		AudioSource AS=null;
 		foreach (var element in levels) {
 			element.AS.Pause();
-			if (ttt < element.rate&&AS==null) {
+			if (distanceRate < element.rate&&AS==null) {
 				
 				AS=element.AS;
 				
