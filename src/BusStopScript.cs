@@ -18,7 +18,6 @@ public class BusStopScript : MonoBehaviour {
 	{
 		if (!enabled)
 			return;
-		StartPointScript spc = startPoint.GetComponent<StartPointScript> ();
 		startPoint.GetComponent<StartPointScript> ().NextStop (this, area);
 	}
 }

@@ -147,7 +147,7 @@ public class StartPointScript : MonoBehaviour {
 				time=getRemainingTime()+timeGain;
 				endingTime = Time.time + time;
 				gain+=firstGain;
-				Database.Instance.Gold+=firstGain*Database.Instance.GoldRate;;
+				Database.Instance.Gold+=firstGain*Database.Instance.GoldRate;
 				Database.Instance.Save();
 
 
